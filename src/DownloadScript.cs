@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class DownloadScript : AbstractDownloadTask
+{
+    /// <summary>
+    /// The argument is a path, passed on as the task's url.
+    /// </summary>
+    public DownloadScript(string url) : base(url) { }
+
+    public override void Begin()
+    {
+        Debug.Log(url);
+    }
+
+    public override void Finish(UnityEngine.Networking.UnityWebRequest webRequest)
+    {
+        // Reads the body as text, which suits a script file.
+        Debug.Log(webRequest.downloadHandler.text);
+    }
+}

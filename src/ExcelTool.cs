@@ -1,0 +1,78 @@
+using Excel;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Reflection;
+
+/// <summary>
+/// Reads the first sheet of an .xlsx file into a list of objects; row 0 is the header row.
+/// </summary>
+public class ExcelTool
+{
+    DataSet mResultSet;
+    public ExcelTool(string excelFile)
+    {
+        // The stream and reader are never disposed, so the file stays open for the life of the
+        // process.
+        FileStream stream = File.Open(excelFile, FileMode.Open, FileAccess.Read);
+        IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
+        mResultSet = excelReader.AsDataSet();
+    }
+
+    /// <summary>
+    /// Returns null when there is no sheet or no rows, and an empty list when there is only a
+    /// header.
+    /// </summary>
+    public List<T> ConvertToList<T>()
+    {
+        if (mResultSet.Tables.Count < 1)
+            return null;
+        DataTable mSheet = mResultSet.Tables[0];
+
+        if (mSheet.Rows.Count < 1)
+            return null;
+        int rowCount = mSheet.Rows.Count;
+
+        List<T> list = new List<T>();
+
+        // Starts at 1 to skip the header row.
+        for (int i = 1; i < rowCount; i++)
+        {
+            var type = typeof(T);
+            // T needs a public parameterless constructor, or cons1 is null and Invoke throws.
+            ConstructorInfo cons1 = type.GetConstructor(Type.EmptyTypes);
+            T obj = (T)cons1.Invoke(null);
+
+            // Column j maps to the j-th public field in reflection order, so the columns must
+            // follow field order and there must be at least as many columns as fields.
+            FieldInfo[] properties = type.GetFields();
+            for (int j = 0; j < properties.Length; j++)
+            {
+                var item = properties[j];
+                var strCell = mSheet.Rows[i][j];
+                SetTargetProperty(obj, item.Name, strCell);
+            }
+            list.Add(obj);
+        }
+
+        return list;
+    }
+
+    /// <summary>
+    /// Finds the field by name and converts the cell to its type; an empty cell comes in as DBNull
+    /// and Convert.ChangeType throws for value types.
+    /// </summary>
+    private void SetTargetProperty(object target, string propertyName, object propertyValue)
+    {
+        var type = target.GetType();
+        FieldInfo[] properties = type.GetFields();
+        foreach (var prop in properties)
+        {
+            if (prop.Name == propertyName)
+            {
+                prop.SetValue(target, Convert.ChangeType(propertyValue, prop.FieldType));
+            }
+        }
+    }
+}

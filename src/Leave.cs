@@ -1,0 +1,51 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Exit trigger in the lobby: pressing S or Down while inside it fades out and loads the beach,
+/// saving the lobby position.
+/// </summary>
+public class Leave : MonoBehaviour
+{
+    private bool staying = false;
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.S) || Input.GetKeyDown(KeyCode.DownArrow))
+        {
+            if (staying)
+            {
+                Main.scene.AfterBlackEffect(1, () =>
+                {
+                    GlobalSceneManager.Instance.LoadScene(SceneEnum.Beach, ScriptableObjectUtil.GetRoomStatus<LobbyStatus>());
+                });
+            }
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+        // staying is set for any collider, not only the player; only the hint child is limited to
+        // the player.
+        staying = true;
+        if (collision.gameObject.tag.Equals("Player"))
+        {
+            if (transform.childCount > 0)
+            {
+                transform.GetChild(0).gameObject.SetActive(true);
+            }
+        }
+    }
+
+    void OnTriggerExit2D(Collider2D collision)
+    {
+        staying = false;
+        if (collision.gameObject.tag.Equals("Player"))
+        {
+            if (transform.childCount > 0)
+            {
+                transform.GetChild(0).gameObject.SetActive(false);
+            }
+        }
+    }
+}
