@@ -42,4 +42,7 @@ public enum SceneEnum
     /// </summary>
     [Description("中间房间")]
     CenterRoom,
+
+    [Description("无")]
+    None,
 }

@@ -1,0 +1,75 @@
+using UnityEngine;
+
+// 挂在跨场景保留的Main物体上（相机、画布、玩家、男主是其子物体）
+public class Main : MonoBehaviour
+{
+    public static AbstractSurveyManager surveyManager;
+
+    public static AbstractScene scene;
+
+    private static Main instance;
+
+    void Awake()
+    {
+        instance = this;
+        DontDestroyOnLoad(gameObject);
+    }
+
+    void Start()
+    {
+        GlobalSceneManager.Instance.LoadScene(SceneEnum.Title);
+    }
+
+    public static GameObject getMainCamera()
+    {
+        return Camera.main.gameObject;
+    }
+
+    public static GameObject getPlayer()
+    {
+        return GameObject.FindWithTag("Player");
+    }
+
+    public static GameObject getMainCanvas()
+    {
+        return GameObject.Find("MainCanvas");
+    }
+
+    // 设置玩家行走范围并允许移动
+    public static void StartGame(float left, float right)
+    {
+        PlayerController player = getPlayer().GetComponent<PlayerController>();
+        player.left = left;
+        player.right = right;
+        player.move = true;
+    }
+
+    public static void ShowPlayer(bool show)
+    {
+        Show("Player", show);
+    }
+
+    public static void ShowBoy(bool show)
+    {
+        Show("Boy", show);
+    }
+
+    // 先在Main的子物体里找，找不到再全局找
+    private static void Show(string name, bool show)
+    {
+        Transform child = instance ? instance.transform.Find(name) : null;
+        GameObject go = child ? child.gameObject : GameObject.Find(name);
+        SpriteRenderer renderer = go ? go.GetComponent<SpriteRenderer>() : null;
+        if (renderer)
+            renderer.enabled = show;
+    }
+
+    // 原样写出进度（SaveAll会先重置房间）
+    public static void ExitGame()
+    {
+        foreach (var kvp in ScriptableObjectUtil.dic)
+            ScriptableObjectUtil.WriteConfig(kvp.Value);
+        ScriptableObjectUtil.WriteConfig(ScriptableObjectUtil.GetGameStatus());
+        ScriptableObjectUtil.WriteConfig(ScriptableObjectUtil.GetGameSettings());
+    }
+}

@@ -1,0 +1,4 @@
+Shader "Flash"
+{
+    Properties { _MainTex ("Texture", 2D) = "white" {} }
+}
