@@ -162,7 +162,8 @@ namespace UnityPlayer
                 var text = c.GetComponent<Text>();
                 var image = c.GetComponent<Image>();
                 var s = (text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "")
-                    + (image != null && image.sprite != null ? " [" + image.sprite.name + "]" : "");
+                    + (image != null && image.sprite != null ? " [" + image.sprite.name + "]" : "")
+                    + (c.GetComponent<Slider>() is Slider sl ? " value " + F(sl.value) : "");
                 if (s.Length > 0) sb.AppendLine(new string(' ', depth * 2) + c.name + ":" + s + Off(c));
                 Widgets(c, depth + 1, sb);
             }

@@ -20,8 +20,8 @@ namespace UnityPlayer
             b["Lobby"] = () => Room("Lobby", typeof(LobbyScene), ("Leave", -20), ("走廊门", -12), ("袖珍喷泉", -5), ("餐厅门", 8), ("弗莱斯特", 15), ("妮娜", 22));
             b["Restaurant"] = () => Room("Restaurant", typeof(RestaurantScene), ("门", -22), ("第一桌", -14), ("第二桌", -8), ("第三桌", -2),
                 ("第四桌", 4), ("第五桌", 10), ("弗莱斯特", 17), ("妮娜", 22));
-            b["Aisle"] = () => new GameObject("Aisle");
-            b["Beach"] = () => new GameObject("Beach");
+            b["Aisle"] = () => Plain("Aisle");
+            b["Beach"] = () => Plain("Beach");
             b["Test"] = Test;
         }
 
@@ -72,8 +72,16 @@ namespace UnityPlayer
             root.AddComponent(controller);
         }
 
+        // A scene without its own controller still takes the title menu down, as the rooms do.
+        static void Plain(string scene)
+        {
+            new GameObject(scene);
+            UIManager.Instance.DestoryUI("Title");
+        }
+
         static void Test()
         {
+            UIManager.Instance.DestoryUI("Title");
             new GameObject("AudioTest", typeof(AudioTest));
             new GameObject("DownloadTest", typeof(DownloadTest));
             var canvas = GameObject.Find("MainCanvas").transform;
