@@ -163,6 +163,9 @@ namespace UnityPlayer
                 var image = c.GetComponent<Image>();
                 var s = (text != null && !string.IsNullOrEmpty(text.text) ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "")
                     + (image != null && image.sprite != null ? " [" + image.sprite.name + "]" : "");
+                // A plain visible image shows its rect and alpha.
+                if (s.Length == 0 && image != null && image.color.a > 0)
+                    s = $" {F(c.position.x)},{F(c.position.y)} {F(((RectTransform)c).sizeDelta.x)}x{F(((RectTransform)c).sizeDelta.y)} alpha {F(image.color.a)}";
                 if (s.Length > 0) sb.AppendLine(new string(' ', depth * 2) + c.name + ":" + s + Off(c));
                 Widgets(c, depth + 1, sb);
             }

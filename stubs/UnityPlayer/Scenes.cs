@@ -74,13 +74,14 @@ namespace UnityPlayer
 
         static void Test()
         {
+            UIManager.Instance.DestoryUI("Title"); // no Test script closes the title menu, as the rooms do
             new GameObject("AudioTest", typeof(AudioTest));
             new GameObject("DownloadTest", typeof(DownloadTest));
             var canvas = GameObject.Find("MainCanvas").transform;
             var knife = UI("AkiKnife", canvas, 0, 0, 1920, 1080);
             var root = UI("Root_N", knife.transform, 0, 0, 1920, 1080, typeof(Image));
             UI("Aki_N", root.transform, 0, 0, 20, 30, typeof(Image)).SetActive(false);
-            knife.AddComponent<AkiKnifeController>();
+            knife.AddComponent<AkiKnifeController>().action = () => Debug.Log("AkiKnife action");
             var panel = UI("Panel", canvas, 0, 0, 1920, 1080);
             UI("Button_N", panel.transform, -200, 0, 240, 80, typeof(Image), typeof(Button));
             UI("Drag_N", panel.transform, 200, 0, 100, 100, typeof(Image));
