@@ -9,13 +9,8 @@ public class AwakeScreenEffect : MonoBehaviour
 
     void OnRenderImage(RenderTexture src, RenderTexture dest)
     {
-        if (material == null && shader != null)
-            material = new Material(shader);
         if (material == null)
-        {
-            Graphics.Blit(src, dest);
-            return;
-        }
+            material = new Material(shader);
         material.SetFloat("_Progress", progress);
         Graphics.Blit(src, dest, material);
     }

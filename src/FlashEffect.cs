@@ -8,11 +8,8 @@ public class FlashEffect : MonoBehaviour
 
     void OnRenderImage(RenderTexture src, RenderTexture dest)
     {
-        if (material == null && curShader != null)
+        if (material == null)
             material = new Material(curShader);
-        if (material != null)
-            Graphics.Blit(src, dest, material);
-        else
-            Graphics.Blit(src, dest);
+        Graphics.Blit(src, dest, material);
     }
 }

@@ -21,21 +21,14 @@ public class ReverseImage : Image
     protected override void OnPopulateMesh(VertexHelper vh)
     {
         base.OnPopulateMesh(vh);
-        if (!flipHorizontal || vh.currentVertCount == 0)
+        if (!flipHorizontal)
             return;
-        // 以网格的水平中心为轴翻转x
+        // 网格以中心为轴点，翻转x
         UIVertex vertex = new UIVertex();
-        float min = float.MaxValue, max = float.MinValue;
         for (int i = 0; i < vh.currentVertCount; i++)
         {
             vh.PopulateUIVertex(ref vertex, i);
-            min = System.Math.Min(min, vertex.position.x);
-            max = System.Math.Max(max, vertex.position.x);
-        }
-        for (int i = 0; i < vh.currentVertCount; i++)
-        {
-            vh.PopulateUIVertex(ref vertex, i);
-            vertex.position.x = min + max - vertex.position.x;
+            vertex.position.x = -vertex.position.x;
             vh.SetUIVertex(vertex, i);
         }
     }

@@ -27,14 +27,8 @@ namespace UnityEngine
             if (Alive(obj)) Engine.destroyQueue.Add(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            if (original is GameObject g) return (T)(Object)Engine.Clone(g, parent);
-            if (original is Component c) return (T)(Object)Engine.Clone(c.gameObject, parent).GetComponent(c.GetType());
-            return original;
-        }
+        // Only layout prefabs are instantiated: a fresh copy built from the same layout.
+        public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -99,8 +93,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
-
         public T GetComponentInParent<T>()
         {
             for (var t = transform; !(t is null); t = t.parent)
@@ -152,7 +144,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class Transform : Component, IEnumerable

@@ -166,36 +166,15 @@ namespace UnityEngine
             else o.destroyed = true;
         }
 
-        // Instantiate: a fresh copy (from the layout for a prefab), Awake once the whole tree is built.
-        internal static GameObject Clone(GameObject g, Transform parent)
+        // Instantiate: a fresh copy of the prefab's layout, Awake once the whole tree is built.
+        internal static GameObject Clone(GameObject g)
         {
             GameObject r = null;
             Build(() =>
             {
-                r = g.layout != null ? Resources.BuildLayout(g.layout) : Copy(g);
+                r = Resources.BuildLayout(g.layout);
                 r.name = g.name + "(Clone)";
-                if (parent != null) r.transform.SetParent(parent, false);
             });
-            return r;
-        }
-
-        static GameObject Copy(GameObject g)
-        {
-            var r = new GameObject(g.name, g.transform is RectTransform ? new[] { typeof(RectTransform) } : Type.EmptyTypes) { tag = g.tag };
-            r.SetActive(g.activeSelf);
-            r.transform.localPosition = g.transform.localPosition;
-            r.transform.localScale = g.transform.localScale;
-            if (g.transform is RectTransform a) ((RectTransform)r.transform).sizeDelta = a.sizeDelta;
-            foreach (var c in g.comps.ToArray())
-            {
-                if (c is Transform) continue;
-                var n = r.AddComponent(c.GetType());
-                for (var t = c.GetType(); t != typeof(Component); t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!f.IsInitOnly && (f.FieldType.IsValueType || f.FieldType == typeof(string) || typeof(Object).IsAssignableFrom(f.FieldType)))
-                            f.SetValue(n, f.GetValue(c));
-            }
-            foreach (var ch in g.transform.children.ToArray()) Copy(ch.gameObject).transform.SetParent(r.transform, false);
             return r;
         }
 
@@ -206,11 +185,6 @@ namespace UnityEngine
             routines.Add(co);
             Advance(co);
             return co;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var co in routines) if (co.owner == owner) co.done = true;
         }
 
         // Runs a coroutine to its next yield: null = next frame, WaitForSeconds, AsyncOperation, Coroutine, nested IEnumerator.

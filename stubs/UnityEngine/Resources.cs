@@ -181,7 +181,6 @@ namespace UnityEngine
     // The renderer is not rebuilt: Blit draws nothing.
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
     }
 

@@ -23,14 +23,11 @@ namespace UnityEngine.UI
         readonly List<UIVertex> verts = new List<UIVertex>();
         readonly List<int> indices = new List<int>();
         public int currentVertCount => verts.Count;
-        public int currentIndexCount => indices.Count;
         public void Clear() { verts.Clear(); indices.Clear(); }
         public void PopulateUIVertex(ref UIVertex v, int i) { v = verts[i]; }
         public void SetUIVertex(UIVertex v, int i) { verts[i] = v; }
-        public void AddVert(UIVertex v) { verts.Add(v); }
         public void AddVert(Vector3 position, Color color, Vector2 uv0) { verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 }); }
         public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
-        public int GetIndex(int i) => indices[i];
     }
 
     public abstract class Graphic : MonoBehaviour
