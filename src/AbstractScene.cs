@@ -6,6 +6,8 @@ using UnityEngine.Events;
 public abstract class AbstractScene : MonoBehaviour
 {
     protected AbstractSurveyManager surveyManager;
+    // SetSceneBright最后设置的亮度
+    private float bright = 1;
 
     protected abstract AbstractSurveyManager AddSurveyManager();
 
@@ -36,8 +38,9 @@ public abstract class AbstractScene : MonoBehaviour
         {
             UIManager.Instance.LoadUI("UI/Exit/Exit", "Exit").AddComponent<ExitController>();
         }
-        // X 打开/关闭背包（对话中不可）
-        if (Input.GetKeyDown(KeyCode.X) && GlobalAction.canChangeBackpack && DialogBoxController.INSTANCE == null)
+        // X 打开/关闭背包（对话、提示框、退出框打开时不可）
+        if (Input.GetKeyDown(KeyCode.X) && GlobalAction.canChangeBackpack && DialogBoxController.INSTANCE == null
+            && !UIManager.Instance.HasUI("Alert") && !UIManager.Instance.HasUI("Exit"))
         {
             bool open = !UIManager.Instance.HasUI("Backpack");
             if (open)
@@ -85,7 +88,7 @@ public abstract class AbstractScene : MonoBehaviour
         AfterBlackEffect(dir, 1, action);
     }
 
-    // dir 1：由亮变黑，-1：由黑变亮，之后执行action
+    // dir 1：由当前亮度变黑，-1：由黑变亮，之后执行action
     public void AfterBlackEffect(int dir, float seconds, UnityAction action)
     {
         StartCoroutine(BlackEffect(dir, seconds, action));
@@ -93,9 +96,10 @@ public abstract class AbstractScene : MonoBehaviour
 
     private IEnumerator BlackEffect(int dir, float seconds, UnityAction action)
     {
+        float from = bright;
         for (float t = 0; t < seconds; t += Time.deltaTime)
         {
-            SetSceneBright(dir == 1 ? 1 - t / seconds : t / seconds);
+            SetSceneBright(dir == 1 ? from * (1 - t / seconds) : t / seconds);
             yield return null;
         }
         SetSceneBright(dir == 1 ? 0 : 1);
@@ -106,6 +110,7 @@ public abstract class AbstractScene : MonoBehaviour
     // 调整房间、子物体与玩家的亮度（保留alpha）及高亮描边材质
     public void SetSceneBright(float bright)
     {
+        this.bright = bright;
         foreach (SpriteRenderer renderer in GetComponentsInChildren<SpriteRenderer>())
             Tint(renderer, bright);
         GameObject player = Main.getPlayer();

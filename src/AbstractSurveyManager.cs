@@ -8,8 +8,6 @@ using UnityEngine;
 // 房间的剧本引擎：表格按块划分，块从有id的行开始，到下一个有id的行为止
 public class AbstractSurveyManager
 {
-    // 已读过的剧本（ExcelTool不关闭文件，同一文件无法再次打开）
-    private static Dictionary<string, List<GameStep>> sheets = new Dictionary<string, List<GameStep>>();
     private List<GameStep> steps;
     private AbstractStatus status;
     private AbstractScene scene;
@@ -23,9 +21,7 @@ public class AbstractSurveyManager
     {
         this.status = status;
         this.scene = scene;
-        string path = Path.Combine(Application.streamingAssetsPath, "Survey", file);
-        if (!sheets.TryGetValue(path, out steps))
-            sheets[path] = steps = new ExcelTool(path).ConvertToList<GameStep>() ?? new List<GameStep>();
+        steps = new ExcelTool(Path.Combine(Application.streamingAssetsPath, "Survey", file)).ConvertToList<GameStep>();
     }
 
     public GameStep GetStep(int i)

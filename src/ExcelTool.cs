@@ -13,11 +13,11 @@ public class ExcelTool
     DataSet mResultSet;
     public ExcelTool(string excelFile)
     {
-        // The stream and reader are never disposed, so the file stays open for the life of the
-        // process.
-        FileStream stream = File.Open(excelFile, FileMode.Open, FileAccess.Read);
-        IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream);
-        mResultSet = excelReader.AsDataSet();
+        using (FileStream stream = File.Open(excelFile, FileMode.Open, FileAccess.Read))
+        using (IExcelDataReader excelReader = ExcelReaderFactory.CreateOpenXmlReader(stream))
+        {
+            mResultSet = excelReader.AsDataSet();
+        }
     }
 
     /// <summary>

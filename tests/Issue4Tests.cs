@@ -141,12 +141,16 @@ public class Issue4Tests : GameTest
         Play("point Cell1");
         Assert.Equal(1, Focus);
         Assert.Equal(status.package[1].desc, Widget("Backpack", "Info_N").GetComponent<Text>().text);
-        Play("press Return");
+        Play("press Return", "press X");
+        Assert.True(Has("Alert") && Has("Backpack") && !pc.move);
         Assert.Contains(status.package[1].name, Widget("Alert", "Tip_N").GetComponent<Text>().text);
         Play("click Yes_Box_N", "press X");
         Assert.True(!Has("Alert") && !Has("Backpack") && pc.move);
-        Play("press Escape", "press Escape");
+        Play("press Escape", "press Escape", "press X");
         Assert.Single(Engine.FindAll<ExitController>());
+        Assert.True(!Has("Backpack") && !pc.move);
+        Play("press X");
+        Assert.True(!Has("Backpack") && !pc.move);
     }
 
     [Fact]
@@ -176,9 +180,10 @@ public class Issue4Tests : GameTest
         WalkTo("门");
         float x = X;
         var room = GameObject.Find("GirlRoom").GetComponent<SpriteRenderer>();
+        Assert.Equal(0.5f, room.color.r);
         Play("press Return", "wait 0.5");
         Assert.False(Has("DialogBox"));
-        Assert.InRange(room.color.r, 0.01f, 0.99f);
+        Assert.InRange(room.color.r, 0.01f, 0.3f);
         Play("wait 1");
         Assert.True(Engine.CurrentScene == "Aisle" && status.playerScene == SceneEnum.Aisle && Girl.position.x == x);
     }

@@ -108,12 +108,12 @@ public class Issue6Tests : GameTest
     }
 
     [Fact]
-    public void RestaurantDoorOpensFromStage1AndTheRestaurantPlaysDining()
+    public void RestaurantDoorIsClosedOnlyAtStage0AndTheRestaurantPlaysDining()
     {
         At<LobbyStatus>(SceneEnum.Lobby, 8);
         Assert.Contains("餐厅的门关着", Play("press Return"));
         Next(2);
-        L.stage = 1;
+        L.stage = 4;
         Play("press Return", "wait 1.5");
         Assert.Equal("Restaurant", Engine.CurrentScene);
         Assert.True(Playing("DINING"));

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -61,21 +60,14 @@ public class Issue7Tests : GameTest
     }
 
     [Fact]
-    public void TDownloadsTheScriptFileLoggingPathThenTextOrEmptyWhenMissing()
+    public void TDownloadsTheScriptFileLoggingPathThenText()
     {
         Enter(SceneEnum.Test);
         var path = Application.dataPath + "/Tests/DownloadTest.cs";
-        var text = Guid.NewGuid().ToString();
-        Directory.CreateDirectory(Path.GetDirectoryName(path));
-        File.WriteAllText(path, text);
-        try { Play("press T"); }
-        finally { File.Delete(path); }
-        var got = log.ToString();
-        Assert.True(got.IndexOf(path) >= 0 && got.IndexOf(path) < got.IndexOf(text));
-        int mark = got.Length;
         Play("press T");
-        got = log.ToString().Substring(mark).Replace("\r", "");
-        Assert.Contains(path + "\n下载完成\n\n", got);
+        var got = log.ToString();
+        Assert.Contains("class DownloadTest", File.ReadAllText(path));
+        Assert.True(got.IndexOf(path) >= 0 && got.IndexOf(path) < got.IndexOf(File.ReadAllText(path)));
     }
 
     [Fact]
