@@ -22,10 +22,7 @@ public abstract class AbstractScene : MonoBehaviour
             GameObject child = transform.GetChild(i).gameObject;
             if (child.tag != "Survey")
                 continue;
-            SceneTrigger trigger = child.GetComponent<SceneTrigger>();
-            if (trigger == null)
-                trigger = child.AddComponent<SceneTrigger>();
-            trigger.surveyManager = surveyManager;
+            child.AddComponent<SceneTrigger>().surveyManager = surveyManager;
         }
         // 新房间从全亮开始（玩家与高亮材质跨场景保留了上次淡出的亮度）
         SetSceneBright(1);
@@ -47,9 +44,7 @@ public abstract class AbstractScene : MonoBehaviour
                 UIManager.Instance.LoadUI("UI/Backpack/Backpack", "Backpack");
             else
                 UIManager.Instance.DestoryUI("Backpack");
-            GameObject player = Main.getPlayer();
-            if (player)
-                player.GetComponent<PlayerController>().move = !open;
+            Main.getPlayer().GetComponent<PlayerController>().move = !open;
         }
     }
 
@@ -113,16 +108,13 @@ public abstract class AbstractScene : MonoBehaviour
         this.bright = bright;
         foreach (SpriteRenderer renderer in GetComponentsInChildren<SpriteRenderer>())
             Tint(renderer, bright);
-        GameObject player = Main.getPlayer();
-        if (player)
-            Tint(player.GetComponent<SpriteRenderer>(), bright);
+        Tint(Main.getPlayer().GetComponent<SpriteRenderer>(), bright);
         foreach (SceneTrigger trigger in GetComponentsInChildren<SceneTrigger>())
             trigger.SetBorderLightMaterialBright(bright);
     }
 
     private void Tint(SpriteRenderer renderer, float bright)
     {
-        if (renderer)
-            renderer.color = new Color(bright, bright, bright, renderer.color.a);
+        renderer.color = new Color(bright, bright, bright, renderer.color.a);
     }
 }

@@ -59,7 +59,7 @@ public class AbstractSurveyManager
         now = start - 1;
         this.keys = keys;
         this.values = values;
-        if ((steps[start].action ?? "").StartsWith("#CALL="))
+        if (steps[start].action.StartsWith("#CALL="))
         {
             Step();
             return;
@@ -84,14 +84,12 @@ public class AbstractSurveyManager
     public GameStep Step()
     {
         now++;
-        if (now > end || now >= steps.Count)
+        if (now > end)
         {
             UIManager.Instance.DestoryUI("DialogBox");
             Main.ShowPlayer(true);
             Main.ShowBoy(true);
-            GameObject player = Main.getPlayer();
-            if (player)
-                player.GetComponent<PlayerController>().move = true;
+            Main.getPlayer().GetComponent<PlayerController>().move = true;
             return null;
         }
         GameStep step = Copy(steps[now]);
@@ -135,20 +133,20 @@ public class AbstractSurveyManager
         if (string.IsNullOrWhiteSpace(condition))
             return true;
         string[] pair = condition.Split('=');
-        FieldInfo field = status == null ? null : status.GetType().GetField(pair[0].Trim());
+        FieldInfo field = status.GetType().GetField(pair[0].Trim());
         if (field == null || pair.Length != 2)
             return false;
         string value = Convert.ToString(field.GetValue(status), CultureInfo.InvariantCulture);
         return string.Equals(value, pair[1].Trim(), StringComparison.OrdinalIgnoreCase);
     }
 
-    // 复制一行（空值变成""），chat与action中的{key}换成对应的值
+    // 复制一行，chat与action中的{key}换成对应的值
     private GameStep Copy(GameStep source)
     {
         GameStep step = new GameStep();
         foreach (FieldInfo field in typeof(GameStep).GetFields())
         {
-            string text = (string)field.GetValue(source) ?? "";
+            string text = (string)field.GetValue(source);
             if (keys != null && values != null && (field.Name == "chat" || field.Name == "action"))
             {
                 for (int i = 0; i < keys.Length && i < values.Length; i++)

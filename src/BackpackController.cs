@@ -220,7 +220,10 @@ public class BackpackController : AbstractUI
         }
         if (count > 0 && (select[0] != backup[0] || select[1] != backup[1]))
         {
-            if ((select[1] + 1) * 2 > count) select[0] = 0;
+            if ((select[1] + 1) * 2 > count)
+            {
+                select[0] = 0;
+            }
             // Converts (column, row) back to a cell index: the left column is row*2 and the right
             // is row*2+1, so row 2 in the right column is cell 5.
             int cellIndex = select[0] == 0 ? select[1] * 2 : (select[1] + 1) * 2 - 1;

@@ -1,5 +1,4 @@
 using System;
-using Newtonsoft.Json;
 using UnityEngine;
 
 // 背包物品；存档只保留name、desc、clazz（读回来都是BaseItem），所以用clazz区分物品
@@ -16,11 +15,9 @@ public class BaseItem
     }
 
     // 图标 Resources/Item/<clazz>/icon
-    [JsonIgnore]
     public Sprite icon { get { return Resources.Load<Sprite>("Item/" + clazz + "/icon"); } }
 
     // 大图 Resources/Item/<clazz>/img
-    [JsonIgnore]
     public Sprite img { get { return Resources.Load<Sprite>("Item/" + clazz + "/img"); } }
 
     public virtual void Used()

@@ -7,11 +7,8 @@ public class Main : MonoBehaviour
 
     public static AbstractScene scene;
 
-    private static Main instance;
-
     void Awake()
     {
-        instance = this;
         DontDestroyOnLoad(gameObject);
     }
 
@@ -54,14 +51,9 @@ public class Main : MonoBehaviour
         Show("Boy", show);
     }
 
-    // 先在Main的子物体里找，找不到再全局找
     private static void Show(string name, bool show)
     {
-        Transform child = instance ? instance.transform.Find(name) : null;
-        GameObject go = child ? child.gameObject : GameObject.Find(name);
-        SpriteRenderer renderer = go ? go.GetComponent<SpriteRenderer>() : null;
-        if (renderer)
-            renderer.enabled = show;
+        GameObject.Find(name).GetComponent<SpriteRenderer>().enabled = show;
     }
 
     // 原样写出进度（SaveAll会先重置房间）

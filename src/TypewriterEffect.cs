@@ -21,7 +21,7 @@ public class TypewriterEffect : MonoBehaviour
 
     public void setTypeWord(string words)
     {
-        this.words = words ?? "";
+        this.words = words;
         shown = 0;
         text.text = "";
         active = true;

@@ -42,6 +42,16 @@ public abstract class GameTest
         return Play("click Continue_N", "wait 1.5");
     }
 
+    /// <summary>Lets the line finish, then presses Return; n times. Returns the last screen.</summary>
+    protected string Next(int n = 1)
+    {
+        string screen = "";
+        while (n-- > 0) screen = Play("wait 1", "press Return");
+        return screen;
+    }
+
+    protected static bool Has(string ui) => UIManager.Instance.HasUI(ui);
+
     protected static T Room<T>() where T : AbstractStatus => ScriptableObjectUtil.GetRoomStatus<T>();
 
     protected static GameObject Widget(string panel, string name) => UIManager.Instance.GetWidget(panel, name);

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue3Tests : GameTest, IDisposable
+public class TitleSettingsExitTests : GameTest, IDisposable
 {
     static GameSettings S => ScriptableObjectUtil.GetGameSettings();
 
@@ -16,7 +16,7 @@ public class Issue3Tests : GameTest, IDisposable
 
     static string Sprite(string panel, string name) => Widget(panel, name).GetComponent<Image>().sprite.name;
 
-    public Issue3Tests() => ScriptableObjectUtil.WriteConfig(S);
+    public TitleSettingsExitTests() => ScriptableObjectUtil.WriteConfig(S);
 
     public void Dispose() => S.bgm = S.voice = S.se = S.system = 0.5f;
 

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class Issue7Tests : GameTest
+public class TestSceneTests : GameTest
 {
     static Transform Knife(string path) => Engine.FindAll<AkiKnifeController>()[0].transform.Find(path);
 

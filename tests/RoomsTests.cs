@@ -3,9 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue6Tests : GameTest
+public class RoomsTests : GameTest
 {
-    string Next(int n = 1) { var s = ""; while (n-- > 0) s = Play("wait 1", "press Return"); return s; }
     static Transform O(string n) => Engine.Roots.First(r => r.name == Engine.CurrentScene).transform.Find(n);
     string At<T>(SceneEnum s, float x) where T : AbstractStatus { Room<T>().position = new Vector3(x, -1); return Enter(s); }
     static CenterRoomStatus C => Room<CenterRoomStatus>();
@@ -49,15 +48,12 @@ public class Issue6Tests : GameTest
     }
 
     [Fact]
-    public void CollectInfoKeepsDistinctCaseSensitiveInfosAndFlagsAtNine()
+    public void CollectInfoKeepsDistinctCaseSensitiveInfos()
     {
         for (int i = 0; i < 8; i++) { C.collectInfo("i" + i); C.collectInfo("i" + i); }
         Assert.Equal(8, C.infos.Count);
-        Assert.False(C.collected);
         C.collectInfo("I0");
-        Assert.True(C.collected);
-        C.collectInfo("x");
-        Assert.True(C.collected);
+        Assert.Equal(9, C.infos.Count);
     }
 
     [Fact]

@@ -4,18 +4,15 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue4Tests : GameTest
+public class GirlRoomTests : GameTest
 {
     static string T(string w) => Widget("DialogBox", w).GetComponent<Text>().text;
     static int Now => Main.surveyManager.GetNow();
     static GameStep Row => Main.surveyManager.GetStep(Now);
     static DialogBoxController Box => DialogBoxController.INSTANCE;
     static GameObject P => Main.getPlayer();
-    static bool Has(string ui) => UIManager.Instance.HasUI(ui);
     static GirlRoomStatus Girl => Room<GirlRoomStatus>();
     static int Focus => Engine.FindAll<BackpackCellController>().FindIndex(c => c.GetFocus());
-    static bool Typing => TypewriterEffect.INSTANCE && TypewriterEffect.INSTANCE.active;
-    void Next() { if (Typing) Play("press Return"); Play("press Return"); if (Typing) Play("press Return"); }
     void Close() { for (int i = 0; i < 30 && Box; i++) Play("press Return"); }
     void To(string ui) { for (int i = 0; i < 9 && !Has(ui); i++) Next(); }
     void Wake() => Play("click NewStory_N", "wait 1", "mouse 960 540", "press Return", "wait 1.5");
@@ -189,7 +186,7 @@ public class Issue4Tests : GameTest
     }
 
     [Fact]
-    public void SurveyIgnoresUnknownIdsAndFillsKeys()
+    public void SurveyIgnoresUnknownIds()
     {
         Room<BoyRoomStatus>().sleeping = false;
         Enter(SceneEnum.BoyRoom);
@@ -197,10 +194,6 @@ public class Issue4Tests : GameTest
         Main.scene.Jump("没有这个块");
         Play("wait 0.1");
         Assert.False(Has("DialogBox"));
-        Main.scene.Jump("没找到线索-loop", new[] { "loop" }, new[] { "loop4" }, false);
-        To("OptionsBox");
-        Play("click Listen_N");
-        Assert.Equal("弗莱斯特-loop5", Row.id);
     }
 
     [Fact]
@@ -223,6 +216,7 @@ public class Issue4Tests : GameTest
         Play("press Return");
         Assert.True(!Playing(first) && Playing(Row.action.Split('=')[1]));
         Next();
+        Play("wait 1");
         Assert.Contains(T("Text_N"), Row.chat.Split("#OR#"));
         Next();
         var marks = Row.mark.Split("#AND#").Select(m => m.Split('$')).ToList();

@@ -2,11 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue5Tests : GameTest
+public class BoyRoomTests : GameTest
 {
     static BoyRoomStatus B => Room<BoyRoomStatus>();
     static Transform F => GameObject.Find("BoyRoom").transform.Find("弗莱斯特");
-    static bool Has(string ui) => UIManager.Instance.HasUI(ui);
     static string Look(Transform t) => t.GetComponent<Image>().sprite.name;
     static Transform Cell(int i) => Widget("InfoList", "List_N").transform.Find("Cell" + i);
 
@@ -20,11 +19,6 @@ public class Issue5Tests : GameTest
             while (string.IsNullOrEmpty(m.GetStep(i).id)) i--;
             return m.GetStep(i).id;
         }
-    }
-
-    void Next(int n)
-    {
-        for (int i = 0; i < n; i++) Play("wait 0.5", "press Return");
     }
 
     void At(float x)
