@@ -146,7 +146,7 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -162,9 +162,7 @@ namespace UnityEngine
             set => localPosition = _parent is null ? value : value - _parent.position;
         }
 
-        public Transform parent { get => _parent; set => SetParent(value); }
-
-        public void SetParent(Transform p) => SetParent(p, true);
+        public Transform parent => _parent;
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -194,8 +192,6 @@ namespace UnityEngine
                 if ((t = t.children.FirstOrDefault(c => c.name == s)) is null) return null;
             return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public class RectTransform : Transform
@@ -228,7 +224,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal double until;
         internal long frame;
         internal Func<bool> wait;

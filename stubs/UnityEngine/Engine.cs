@@ -180,34 +180,29 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             routines.Add(co);
             Advance(co);
             return co;
         }
 
-        // Runs a coroutine to its next yield: null = next frame, WaitForSeconds, AsyncOperation, Coroutine, nested IEnumerator.
+        // Runs a coroutine to its next yield: null = next frame, WaitForSeconds, AsyncOperation.
         static void Advance(Coroutine co)
         {
             co.frame = frame;
             co.until = 0;
             co.wait = null;
-            while (co.stack.Count > 0)
+            try
             {
-                var e = co.stack.Peek();
-                try
+                if (co.routine.MoveNext())
                 {
-                    if (!e.MoveNext()) { co.stack.Pop(); continue; }
+                    var y = co.routine.Current;
+                    if (y is WaitForSeconds w) co.until = time + w.seconds;
+                    else if (y is AsyncOperation a) co.wait = () => a.isDone;
+                    return;
                 }
-                catch (Exception x) { LogError(x); break; }
-                var y = e.Current;
-                if (y is IEnumerator n) { co.stack.Push(n); continue; }
-                if (y is WaitForSeconds w) co.until = time + w.seconds;
-                else if (y is AsyncOperation a) co.wait = () => a.isDone;
-                else if (y is Coroutine c) co.wait = () => c.done;
-                return;
             }
+            catch (Exception x) { LogError(x); }
             co.done = true;
         }
 

@@ -119,7 +119,7 @@ namespace UnityEngine.EventSystems
                 if (go != null && go == Handler(chain) && go.activeInHierarchy)
                 {
                     var b = go.GetComponent<Button>();
-                    if (b != null && b.enabled && b.interactable) b.onClick.Invoke();
+                    if (b != null && b.enabled) b.onClick.Invoke();
                     Fire(go, EventTriggerType.PointerClick, data);
                 }
             }

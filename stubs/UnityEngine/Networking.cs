@@ -20,7 +20,6 @@ namespace UnityEngine.Networking
         long doneFrame = long.MaxValue;
         public string url { get; set; }
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
-        public string error { get; private set; }
         public bool isDone => Engine.frame >= doneFrame;
 
         public UnityWebRequest(string url) { this.url = url; }
@@ -30,7 +29,7 @@ namespace UnityEngine.Networking
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             try { downloadHandler.text = File.ReadAllText(url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) ? new Uri(url).LocalPath : url); }
-            catch (Exception e) { error = "Cannot connect to destination host: " + e.Message; }
+            catch (Exception) { }
             doneFrame = Engine.frame + 1;
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }

@@ -39,11 +39,7 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var dir = Find(path, null);
-            if (dir == null)
-            {
-                var one = Load<T>(path);
-                return one != null ? new[] { one } : new T[0];
-            }
+            if (dir == null) return new T[0];
             return Directory.GetFiles(dir)
                 .Select(f => (f, k: kinds.FirstOrDefault(k => typeof(T).IsAssignableFrom(k.type) && Same(Path.GetExtension(f), k.ext))))
                 .Where(x => x.k.type != null)
@@ -165,17 +161,13 @@ namespace UnityEngine
         public Shader shader { get; set; }
         public Material(Shader shader) { this.shader = shader; name = shader?.name; }
         public void SetFloat(string name, float value) => floats[name] = value;
-        public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
     public class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+        public RenderTexture(int width, int height, int depth) { }
     }
 
     // The renderer is not rebuilt: Blit draws nothing.
@@ -257,8 +249,6 @@ namespace UnityEngine
         }
 
         static readonly JsonSerializerSettings settings = new JsonSerializerSettings { ContractResolver = new FieldsOnly() };
-
-        public static string ToJson(object obj) => ToJson(obj, false);
 
         public static string ToJson(object obj, bool prettyPrint) =>
             obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);

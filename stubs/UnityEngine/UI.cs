@@ -21,21 +21,17 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<UIVertex> verts = new List<UIVertex>();
-        readonly List<int> indices = new List<int>();
         public int currentVertCount => verts.Count;
-        public void Clear() { verts.Clear(); indices.Clear(); }
+        public void Clear() { verts.Clear(); }
         public void PopulateUIVertex(ref UIVertex v, int i) { v = verts[i]; }
         public void SetUIVertex(UIVertex v, int i) { verts[i] = v; }
         public void AddVert(Vector3 position, Color color, Vector2 uv0) { verts.Add(new UIVertex { position = position, color = color, uv0 = uv0 }); }
-        public void AddTriangle(int a, int b, int c) { indices.Add(a); indices.Add(b); indices.Add(c); }
     }
 
     public abstract class Graphic : MonoBehaviour
     {
         Color _color = Color.white;
         bool dirty = true;
-        // The mesh made by the last rebuild (null before the first one).
-        public VertexHelper mesh { get; private set; }
         public virtual Color color { get => _color; set { _color = value; SetVerticesDirty(); } }
         public RectTransform rectTransform => transform as RectTransform;
         public virtual void SetVerticesDirty() { dirty = true; }
@@ -50,8 +46,6 @@ namespace UnityEngine.UI
             vh.AddVert(new Vector3(-w, h, 0), color, new Vector2(0, 1));
             vh.AddVert(new Vector3(w, h, 0), color, new Vector2(1, 1));
             vh.AddVert(new Vector3(w, -h, 0), color, new Vector2(1, 0));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
         }
 
         internal static void RebuildDirty()
@@ -61,7 +55,6 @@ namespace UnityEngine.UI
                 if (!g.dirty || !g.enabled || !g.gameObject.activeInHierarchy) continue;
                 var vh = new VertexHelper();
                 g.OnPopulateMesh(vh);
-                g.mesh = vh;
                 g.dirty = false;
             }
         }
@@ -85,7 +78,6 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
-        public bool interactable = true;
         public Image image => GetComponent<Image>();
     }
 
@@ -93,7 +85,6 @@ namespace UnityEngine.UI
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        public bool interactable = true;
         float _value;
         public float value
         {
@@ -105,7 +96,7 @@ namespace UnityEngine.UI
         internal void SetFromPointer(Vector2 p)
         {
             var rt = transform as RectTransform;
-            if (!interactable || rt == null || rt.sizeDelta.x <= 0) return;
+            if (rt == null || rt.sizeDelta.x <= 0) return;
             value = (p.x - (rt.position.x - rt.sizeDelta.x / 2)) / rt.sizeDelta.x;
         }
     }
