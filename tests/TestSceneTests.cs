@@ -66,8 +66,9 @@ public class TestSceneTests : GameTest
         var path = Application.dataPath + "/Tests/DownloadTest.cs";
         Play("press T");
         var got = log.ToString();
-        Assert.Contains("class DownloadTest", File.ReadAllText(path));
-        Assert.True(got.IndexOf(path) >= 0 && got.IndexOf(path) < got.IndexOf(File.ReadAllText(path)));
+        var text = File.ReadAllText(path);
+        Assert.Contains("class DownloadTest", text);
+        Assert.True(got.IndexOf(path) >= 0 && got.IndexOf(path) < got.IndexOf(text));
     }
 
     [Fact]
