@@ -99,7 +99,7 @@ public class BackpackController : AbstractUI
             _cell.transform.SetParent(list.transform, false);
             _cell.AddComponent<UIBehavior>();
             _cell.GetComponent<BackpackCellController>().item = package[i];
-            BackpackCellController controller = list.transform.Find("Cell" + i).GetComponent<BackpackCellController>();
+            BackpackCellController controller = _cell.GetComponent<BackpackCellController>();
             if (i == 0)
             {
                 controller.afterInit = () =>

@@ -109,7 +109,7 @@ public class BoyRoomScene : AbstractScene
         Transform forrestal = transform.Find("弗莱斯特");
         // Hiding moves the character to y = -1000 rather than deactivating it, so transform.Find
         // still reaches it; showing puts it back at the fixed height -0.76.
-        Vector2 position = show == "true" ? new Vector3(forrestal.position.x, -0.76f, forrestal.position.z) : new Vector3(forrestal.position.x, -1000, forrestal.position.z);
+        Vector3 position = show == "true" ? new Vector3(forrestal.position.x, -0.76f, forrestal.position.z) : new Vector3(forrestal.position.x, -1000, forrestal.position.z);
         forrestal.position = position;
         DialogBoxController.INSTANCE.Continue();
     }

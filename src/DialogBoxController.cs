@@ -31,13 +31,15 @@ public class DialogBoxController : AbstractUI
     /// Positions are authored for a 1920-wide screen and computed in integer arithmetic. At 1280
     /// wide, leftPos is 400*1280/1920 = 266 and rightPos is 1000.
     /// </summary>
-    private float leftPos = 400 * Screen.width / 1920;
-    private float rightPos = 1500 * Screen.width / 1920;
+    private float leftPos;
+    private float rightPos;
     private DialogBoxController() { }
 
     #region Start 启动
     private void Start()
     {
+        leftPos = 400 * Screen.width / 1920;
+        rightPos = 1500 * Screen.width / 1920;
         // The player is set to Idle and the first line is shown as soon as the dialog starts.
         Main.getPlayer().GetComponent<PlayerController>().Idle();
         INSTANCE = this;
@@ -293,8 +295,7 @@ public class DialogBoxController : AbstractUI
                 // The sprite path drops every "!" and everything from the first '#':
                 // "!x/a#reverseX" loads Character/x/a, flipped and marked as speaking.
                 left.sprite = Resources.Load<Sprite>("Character/" + step.leftCharacter.Replace("!", "").Split('#')[0]);
-                if (step.leftCharacter.Contains(REVERSE_X))
-                    left.FlipHorizontal = true;
+                left.FlipHorizontal = step.leftCharacter.Contains(REVERSE_X);
                 if (isTalking(step.name, step.leftCharacter))
                     left.GetComponentInParent<Transform>().localScale = new Vector3(1.02f, 1.02f, 1f);
             }
@@ -311,8 +312,7 @@ public class DialogBoxController : AbstractUI
             {
                 center.color = CharacterLight(step.name, step.centerCharacter, color, 1);
                 center.sprite = Resources.Load<Sprite>("Character/" + step.centerCharacter.Replace("!", "").Split('#')[0]);
-                if (step.centerCharacter.Contains(REVERSE_X))
-                    center.FlipHorizontal = true;
+                center.FlipHorizontal = step.centerCharacter.Contains(REVERSE_X);
                 if (isTalking(step.name, step.centerCharacter))
                     center.GetComponentInParent<Transform>().localScale = new Vector3(1.02f, 1.02f, 1f);
             }
@@ -328,8 +328,7 @@ public class DialogBoxController : AbstractUI
             {
                 right.color = CharacterLight(step.name, step.rightCharacter, color, 1);
                 right.sprite = Resources.Load<Sprite>("Character/" + step.rightCharacter.Replace("!", "").Split('#')[0]);
-                if (step.rightCharacter.Contains(REVERSE_X))
-                    right.FlipHorizontal = true;
+                right.FlipHorizontal = step.rightCharacter.Contains(REVERSE_X);
                 if (isTalking(step.name, step.rightCharacter))
                     right.GetComponentInParent<Transform>().localScale = new Vector3(1.02f, 1.02f, 1f);
             }

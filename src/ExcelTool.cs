@@ -61,7 +61,7 @@ public class ExcelTool
 
     /// <summary>
     /// Finds the field by name and converts the cell to its type; an empty cell comes in as DBNull
-    /// and Convert.ChangeType throws for value types.
+    /// and gives "" for a string and the type's default for a value type.
     /// </summary>
     private void SetTargetProperty(object target, string propertyName, object propertyValue)
     {
@@ -71,7 +71,7 @@ public class ExcelTool
         {
             if (prop.Name == propertyName)
             {
-                prop.SetValue(target, Convert.ChangeType(propertyValue, prop.FieldType));
+                prop.SetValue(target, propertyValue is DBNull && prop.FieldType.IsValueType ? Activator.CreateInstance(prop.FieldType) : Convert.ChangeType(propertyValue, prop.FieldType));
             }
         }
     }

@@ -88,11 +88,11 @@ public class InfoListController : AbstractUI
 				var tmpImage = list.transform.Find("Cell" + i).gameObject;
 				if (i == select)
 				{
-					tmpImage.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Options/options")[1];
+					tmpImage.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/InfoList/infos")[1];
 				}
 				else
 				{
-					tmpImage.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Options/options")[2];
+					tmpImage.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/InfoList/infos")[2];
 				}
 			}
 		}

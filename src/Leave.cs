@@ -25,11 +25,9 @@ public class Leave : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        // staying is set for any collider, not only the player; only the hint child is limited to
-        // the player.
-        staying = true;
         if (collision.gameObject.tag.Equals("Player"))
         {
+            staying = true;
             if (transform.childCount > 0)
             {
                 transform.GetChild(0).gameObject.SetActive(true);
@@ -39,9 +37,9 @@ public class Leave : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D collision)
     {
-        staying = false;
         if (collision.gameObject.tag.Equals("Player"))
         {
+            staying = false;
             if (transform.childCount > 0)
             {
                 transform.GetChild(0).gameObject.SetActive(false);

@@ -107,7 +107,7 @@ public class LobbyScene : AbstractScene
         Transform npc = transform.Find("妮娜");
         // Characters are shown and hidden by moving them 2000 units up or down; calls must
         // alternate, or the character ends up 4000 units away.
-        Vector2 position = show == "true" ? new Vector3(npc.position.x, npc.position.y + 2000, npc.position.z) : new Vector3(npc.position.x, npc.position.y - 2000, npc.position.z);
+        Vector3 position = show == "true" ? new Vector3(npc.position.x, npc.position.y + 2000, npc.position.z) : new Vector3(npc.position.x, npc.position.y - 2000, npc.position.z);
         npc.position = position;
         DialogBoxController.INSTANCE.Continue();
     }

@@ -56,12 +56,9 @@ public class Main : MonoBehaviour
         GameObject.Find(name).GetComponent<SpriteRenderer>().enabled = show;
     }
 
-    // 原样写出进度（SaveAll会先重置房间）
+    // 写出进度
     public static void ExitGame()
     {
-        foreach (var kvp in ScriptableObjectUtil.dic)
-            ScriptableObjectUtil.WriteConfig(kvp.Value);
-        ScriptableObjectUtil.WriteConfig(ScriptableObjectUtil.GetGameStatus());
-        ScriptableObjectUtil.WriteConfig(ScriptableObjectUtil.GetGameSettings());
+        ScriptableObjectUtil.SaveAll();
     }
 }

@@ -117,7 +117,7 @@ public class RestaurantScene : AbstractScene
         Transform forrestal = transform.Find("弗莱斯特");
         Transform ninna = transform.Find("妮娜");
         // Both characters move 2000 units together; as in the lobby, show and hide must alternate.
-        Vector2 position = show == "true" ? new Vector3(forrestal.position.x, forrestal.position.y + 2000, forrestal.position.z) : new Vector3(forrestal.position.x, forrestal.position.y - 2000, forrestal.position.z);
+        Vector3 position = show == "true" ? new Vector3(forrestal.position.x, forrestal.position.y + 2000, forrestal.position.z) : new Vector3(forrestal.position.x, forrestal.position.y - 2000, forrestal.position.z);
         forrestal.position = position;
         position = show == "true" ? new Vector3(ninna.position.x, ninna.position.y + 2000, ninna.position.z) : new Vector3(ninna.position.x, ninna.position.y - 2000, ninna.position.z);
         ninna.position = position;

@@ -16,9 +16,7 @@ public class SceneTrigger : MonoBehaviour
 
     void Awake()
     {
-        // The parent renderer's material is kept as the default, but on exit it is put back on
-        // this object's own renderer.
-        defaultMaterial = transform.parent.GetComponent<SpriteRenderer>().material;
+        defaultMaterial = transform.GetComponent<SpriteRenderer>().material;
         borderLightMaterial = Resources.Load<Material>("Material/BorderLight");
     }
 
@@ -46,9 +44,9 @@ public class SceneTrigger : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D collision)
     {
-        staying = true;
         if (collision.gameObject.tag.Equals("Player"))
         {
+            staying = true;
             // The highlight and hint only change when a hint child exists.
             if (transform.childCount > 0)
             {
@@ -60,9 +58,9 @@ public class SceneTrigger : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D collision)
     {
-        staying = false;
         if (collision.gameObject.tag.Equals("Player"))
         {
+            staying = false;
             if (transform.childCount > 0)
             {
                 transform.GetChild(0).gameObject.SetActive(false);

@@ -29,14 +29,14 @@ public class ScriptableObjectUtil
     }
 
     /// <summary>
-    /// Returns null when the config file is missing; on Android the file check still runs, but the
-    /// data comes from Resources.
+    /// Returns null when the config file is missing; on Android, where the file check can't see
+    /// inside the package, the data comes from Resources.
     /// </summary>
     private static T LoadConfig<T>() where T : UnityEngine.Object
     {
         // The file name is the type's full name, for example config/GameSettings.config.
         string path = Path.Combine(Application.streamingAssetsPath, "config", typeof(T) + ".config");
-        if (File.Exists(path))
+        if (Application.platform == RuntimePlatform.Android || File.Exists(path))
         {
             if (Application.platform == RuntimePlatform.Android)
             {
@@ -94,10 +94,8 @@ public class ScriptableObjectUtil
 
     public static void SaveAll()
     {
-        // Resets every room before writing it, so a save stores new-game room data.
         foreach (var kvp in dic)
         {
-            kvp.Value.recovey();
             WriteConfig(kvp.Value);
         }
         WriteConfig(gameStatus);

@@ -49,6 +49,7 @@ public class UIManager : MonoBehaviour
     }
     public void UnRegistGameObject(string panelName)
     {
+        panelName = panelName.Replace("(Clone)", "");
         if (allWidget.ContainsKey(panelName))
         {
             allWidget.Remove(panelName);

@@ -158,9 +158,9 @@ public class BoyRoomTests : GameTest
         Play("click Ask_N", "press Return");
         Assert.True(Has("InfoList"));
         Play("press DownArrow", "press S", "press DownArrow");
-        Assert.Equal("options_1", Look(Cell(1)));
+        Assert.Equal("infos_1", Look(Cell(1)));
         Play("press UpArrow", "press W");
-        Assert.Equal("options_1", Look(Cell(0)));
+        Assert.Equal("infos_1", Look(Cell(0)));
         Play("press Z");
         Assert.True(B.chat1ok);
         Next(2);

@@ -90,6 +90,8 @@ public class GirlRoomTests : GameTest
         Assert.Equal(Row.leftCharacter.Split('/', '#')[1], left.GetComponent<Image>().sprite.name);
         Assert.True(Row.leftCharacter.Contains("#reverseX") && left.GetComponent<ReverseImage>().FlipHorizontal);
         Assert.True(left.transform.localScale.x > 1 && !P.GetComponent<SpriteRenderer>().enabled);
+        Next();
+        Assert.False(Row.leftCharacter.Contains("#reverseX") || left.GetComponent<ReverseImage>().FlipHorizontal);
         Close();
         Assert.Equal("房间-明亮", room.sprite.name);
         Assert.True(room.color.r == 1 && Girl.openCurtain && !GameObject.Find("窗帘"));
