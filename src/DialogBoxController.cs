@@ -74,15 +74,15 @@ public class DialogBoxController : AbstractUI
             // 0.5 cap on arrival.
             if (box.transform.position.y < 150)
             {
-                float tmp = box.transform.position.y + Time.deltaTime * 1000;
-                SetImgAlpha(box, box.GetComponent<Image>().color.a + + Time.deltaTime * 0.01f, 0.5f);
-                if (tmp >= 150)
+                float y = box.transform.position.y + Time.deltaTime * 1000;
+                SetImgAlpha(box, box.GetComponent<Image>().color.a + Time.deltaTime * 0.01f, 0.5f);
+                if (y >= 150)
                 {
-                    tmp = 150;
+                    y = 150;
                     boxMove = false;
                     SetImgAlpha(box, 0.5f, 0.5f);
                 }
-                box.transform.position = new Vector2(box.transform.position.x, tmp);
+                box.transform.position = new Vector2(box.transform.position.x, y);
             }
         }
         if (leftMove)
@@ -91,15 +91,15 @@ public class DialogBoxController : AbstractUI
             // alpha.
             if (left.transform.position.x < leftPos)
             {
-                float tmp = left.transform.position.x + Time.deltaTime * 2000;
+                float x = left.transform.position.x + Time.deltaTime * 2000;
                 SetImgAlpha(left, left.GetComponent<Image>().color.a + Time.deltaTime * 0.01f);
-                if (tmp >= leftPos)
+                if (x >= leftPos)
                 {
-                    tmp = leftPos;
+                    x = leftPos;
                     leftMove = false;
                     SetImgAlpha(left, 1);
                 }
-                left.transform.position = new Vector2(tmp, left.transform.position.y);
+                left.transform.position = new Vector2(x, left.transform.position.y);
             }
         }
         if (rightMove)
@@ -107,15 +107,15 @@ public class DialogBoxController : AbstractUI
             // Mirror of the left portrait: slides left until it reaches rightPos.
             if (right.transform.position.x > rightPos)
             {
-                float tmp = right.transform.position.x - Time.deltaTime * 2000;
+                float x = right.transform.position.x - Time.deltaTime * 2000;
                 SetImgAlpha(right, right.GetComponent<Image>().color.a + Time.deltaTime * 0.01f);
-                if (tmp <= rightPos)
+                if (x <= rightPos)
                 {
-                    tmp = rightPos;
+                    x = rightPos;
                     rightMove = false;
                     SetImgAlpha(right, 1);
                 }
-                right.transform.position = new Vector2(tmp, right.transform.position.y);
+                right.transform.position = new Vector2(x, right.transform.position.y);
             }
         }
         EmitStory();
@@ -219,12 +219,11 @@ public class DialogBoxController : AbstractUI
         if (!TypewriterEffect.INSTANCE.active)
         {
             // 解决NO_VOICE bug
-            GameStep last = Main.surveyManager.GetStep(Main.surveyManager.GetNow() - 1);
-            GameStep step1 = Main.surveyManager.GetStep(Main.surveyManager.GetNow());
+            GameStep current = Main.surveyManager.GetStep(Main.surveyManager.GetNow());
             GameStep next = Main.surveyManager.GetStep(Main.surveyManager.GetNow() + 1);
             // When both the current and the next step are voice steps, playing voices are stopped
             // before advancing.
-            if (step1 != null && step1.action.StartsWith("#VOICE=") && next != null && next.action.StartsWith("#VOICE="))
+            if (current != null && current.action.StartsWith("#VOICE=") && next != null && next.action.StartsWith("#VOICE="))
             {
                 AudioManager.Instance.StopAllVoice();
             }
@@ -272,15 +271,15 @@ public class DialogBoxController : AbstractUI
                 var split = step.mark.Split(new string[] { "#AND#" }, StringSplitOptions.None);
                 for (int i = 0; i < split.Length; i++)
                 {
-                    var inspec = split[i].Split('$');
+                    var parts = split[i].Split('$');
                     var mark = Instantiate(Resources.Load<GameObject>("UI/DialogBox/Text"));
-                    mark.transform.position = new Vector2(float.Parse(inspec[2]), float.Parse(inspec[3]));
+                    mark.transform.position = new Vector2(float.Parse(parts[2]), float.Parse(parts[3]));
                     // The position is set before parenting with worldPositionStays false, so the
                     // coordinates are local to Bg_N. Marks start hidden.
                     mark.transform.SetParent(parent.transform, false);
-                    mark.GetComponent<Text>().text = inspec[1];
+                    mark.GetComponent<Text>().text = parts[1];
                     mark.SetActive(false);
-                    marks.Add(inspec[0], mark);
+                    marks.Add(parts[0], mark);
                 }
             }
 
@@ -353,16 +352,16 @@ public class DialogBoxController : AbstractUI
     #endregion
 
     /// <summary>
-    /// a is the alpha: 1 for a filled slot and 0 for an empty one. Non-speakers get their RGB
+    /// alpha is 1 for a filled slot and 0 for an empty one. Non-speakers get their RGB
     /// scaled by 0.8.
     /// </summary>
-    private Color CharacterLight(string name, string character, Color color, int a)
+    private Color CharacterLight(string name, string character, Color color, int alpha)
     {
         if (isTalking(name, character))
         {
-            return new Color(color.r, color.g, color.b, a);
+            return new Color(color.r, color.g, color.b, alpha);
         }
-        return new Color(color.r * 0.8f, color.g * 0.8f, color.b * 0.8f, a);
+        return new Color(color.r * 0.8f, color.g * 0.8f, color.b * 0.8f, alpha);
     }
 
     /// <summary>
