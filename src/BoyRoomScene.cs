@@ -1,6 +1,7 @@
 using Excel;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -239,43 +240,43 @@ public class BoyRoomScene : AbstractScene
                 // Each clue is only a correct answer in one round: the medicine in loop1, the
                 // strange sound in loop3. Any other pairing plays the failure script for that
                 // round.
-                UnityEngine.Events.UnityAction ok = null;
+                UnityAction ok;
                 if (loop == "loop1")
                 {
-                    ok = new UnityEngine.Events.UnityAction(() =>
+                    ok = () =>
                     {
                         // chat1ok and chat2ok are the two conditions CheckOver waits for.
                         roomStatus.chat1ok = true;
                         JumpNoAnime("弗莱斯特-new1");
-                    });
+                    };
                 }
                 else
                 {
-                    ok = new UnityEngine.Events.UnityAction(() =>
+                    ok = () =>
                     {
                         Jump("询问失败-loop", new string[] { "loop" }, new string[] { loop }, false);
-                    });
+                    };
                 }
                 var medicine = new InfoItem("不明药物", ok);
                 infos.Add(medicine);
             }
             if (roomStatus.strangeSound)
             {
-                UnityEngine.Events.UnityAction ok = null;
+                UnityAction ok;
                 if (loop == "loop3")
                 {
-                    ok = new UnityEngine.Events.UnityAction(() =>
+                    ok = () =>
                     {
                         roomStatus.chat2ok = true;
                         JumpNoAnime("弗莱斯特-new2");
-                    });
+                    };
                 }
                 else
                 {
-                    ok = new UnityEngine.Events.UnityAction(() =>
+                    ok = () =>
                     {
                         Jump("询问失败-loop", new string[] { "loop" }, new string[] { loop }, false);
-                    });
+                    };
                 }
                 var strangeSound = new InfoItem("空调遥控板发出异声", ok);
                 infos.Add(strangeSound);
@@ -283,10 +284,10 @@ public class BoyRoomScene : AbstractScene
             if (roomStatus.closedBathroom)
             {
                 // This clue never counts as correct in any round.
-                var ok = new UnityEngine.Events.UnityAction(() =>
+                UnityAction ok = () =>
                     {
                         Jump("询问失败-loop", new string[] { "loop" }, new string[] { loop }, false);
-                    });
+                    };
                 var closedBathroom = new InfoItem("原封不动的浴室", ok);
                 infos.Add(closedBathroom);
             }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 /// <summary>
 /// Scene controller for the center room; its script steps call these methods by name.
 /// </summary>
@@ -7,7 +9,7 @@ public class CenterRoomScene : AbstractScene
 
     private GameStatus gameStatus;
 
-    private UnityEngine.GameObject camera;
+    private GameObject camera;
 
     protected override AbstractSurveyManager AddSurveyManager()
     {
@@ -43,7 +45,7 @@ public class CenterRoomScene : AbstractScene
     public void MirrorTableOption()
     {
         DialogBoxController.INSTANCE.hide();
-        UnityEngine.GameObject go = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
+        GameObject go = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
         // AlertController is added to the loaded prefab at run time, so its texts and callbacks
         // have to be set right after loading.
         AlertController alertController = go.AddComponent<AlertController>();
@@ -64,7 +66,7 @@ public class CenterRoomScene : AbstractScene
 
     public void MoveDishOption()
     {
-        UnityEngine.GameObject go = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
+        GameObject go = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
         AlertController alertController = go.AddComponent<AlertController>();
         alertController.tip = "要挪开盘子查看下「垫纸」么？";
         alertController.ok = () =>
@@ -81,7 +83,7 @@ public class CenterRoomScene : AbstractScene
 
     public void MemoOption()
     {
-        UnityEngine.GameObject go = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
+        GameObject go = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
         AlertController alertController = go.AddComponent<AlertController>();
         alertController.tip = "是否要取下便签纸查看？";
         alertController.ok = () =>
@@ -110,7 +112,7 @@ public class CenterRoomScene : AbstractScene
         if(awakeScreenEffect == null)
         {
             awakeScreenEffect = camera.AddComponent<AwakeScreenEffect>();
-            awakeScreenEffect.shader = UnityEngine.Resources.Load<UnityEngine.Shader>("Shader/AwakeScreenEffect");
+            awakeScreenEffect.shader = Resources.Load<Shader>("Shader/AwakeScreenEffect");
         }
         awakeScreenEffect.progress = 0;
         DialogBoxController.INSTANCE.Continue();
@@ -118,7 +120,7 @@ public class CenterRoomScene : AbstractScene
 
     public void DarkClear()
     {
-        UnityEngine.Object.Destroy(camera.GetComponent<AwakeScreenEffect>());
+        Destroy(camera.GetComponent<AwakeScreenEffect>());
         DialogBoxController.INSTANCE.Continue();
     }
 

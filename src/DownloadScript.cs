@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Networking;
 
 public class DownloadScript : AbstractDownloadTask
 {
@@ -12,7 +13,7 @@ public class DownloadScript : AbstractDownloadTask
         Debug.Log(url);
     }
 
-    public override void Finish(UnityEngine.Networking.UnityWebRequest webRequest)
+    public override void Finish(UnityWebRequest webRequest)
     {
         // Reads the body as text, which suits a script file.
         Debug.Log(webRequest.downloadHandler.text);
