@@ -40,18 +40,18 @@ public class ExcelTool
         for (int i = 1; i < rowCount; i++)
         {
             var type = typeof(T);
-            // T needs a public parameterless constructor, or cons1 is null and Invoke throws.
-            ConstructorInfo cons1 = type.GetConstructor(Type.EmptyTypes);
-            T obj = (T)cons1.Invoke(null);
+            // T needs a public parameterless constructor, or constructor is null and Invoke throws.
+            ConstructorInfo constructor = type.GetConstructor(Type.EmptyTypes);
+            T obj = (T)constructor.Invoke(null);
 
             // Column j maps to the j-th public field in reflection order, so the columns must
             // follow field order and there must be at least as many columns as fields.
-            FieldInfo[] properties = type.GetFields();
-            for (int j = 0; j < properties.Length; j++)
+            FieldInfo[] fields = type.GetFields();
+            for (int j = 0; j < fields.Length; j++)
             {
-                var item = properties[j];
-                var strCell = mSheet.Rows[i][j];
-                SetTargetProperty(obj, item.Name, strCell);
+                var field = fields[j];
+                var cell = mSheet.Rows[i][j];
+                SetTargetField(obj, field.Name, cell);
             }
             list.Add(obj);
         }
@@ -63,15 +63,15 @@ public class ExcelTool
     /// Finds the field by name and converts the cell to its type; an empty cell comes in as DBNull
     /// and gives "" for a string and the type's default for a value type.
     /// </summary>
-    private void SetTargetProperty(object target, string propertyName, object propertyValue)
+    private void SetTargetField(object target, string fieldName, object value)
     {
         var type = target.GetType();
-        FieldInfo[] properties = type.GetFields();
-        foreach (var prop in properties)
+        FieldInfo[] fields = type.GetFields();
+        foreach (var field in fields)
         {
-            if (prop.Name == propertyName)
+            if (field.Name == fieldName)
             {
-                prop.SetValue(target, propertyValue is DBNull && prop.FieldType.IsValueType ? Activator.CreateInstance(prop.FieldType) : Convert.ChangeType(propertyValue, prop.FieldType));
+                field.SetValue(target, value is DBNull && field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : Convert.ChangeType(value, field.FieldType));
             }
         }
     }
