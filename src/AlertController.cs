@@ -46,12 +46,12 @@ public class AlertController : AbstractUI
               {
                   for (int j = 0; j < opts.Length; j++)
                   {
-                      GameObject gameObject = UIManager.Instance.GetWidget(transform.name, opts[j] + "_Box_N");
+                      GameObject box = UIManager.Instance.GetWidget(transform.name, opts[j] + "_Box_N");
                       // Sprite index 2 is the normal box and index 1 the highlighted one, both
                       // from the same sliced sheet.
-                      gameObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[2];
-                      gameObject.transform.Find(opts[j] + "_N").GetComponent<Text>().color = brown;
-                      gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(212, 44);
+                      box.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[2];
+                      box.transform.Find(opts[j] + "_N").GetComponent<Text>().color = brown;
+                      box.GetComponent<RectTransform>().sizeDelta = new Vector2(212, 44);
                   }
                   obj.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[1];
                   obj.transform.Find(opts[index] + "_N").GetComponent<Text>().color = Color.white;
@@ -77,27 +77,27 @@ public class AlertController : AbstractUI
         if (Input.GetKeyDown(KeyCode.LeftArrow) || Input.GetKeyDown(KeyCode.A))
         {
             focus = "Yes_Box_N";
-            GameObject gameObject = UIManager.Instance.GetWidget(transform.name, "Yes_Box_N");
-            gameObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[1];
-            gameObject.transform.Find("Yes_N").GetComponent<Text>().color = Color.white;
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(220, 58);
-            gameObject = UIManager.Instance.GetWidget(transform.name, "No_Box_N");
-            gameObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[2];
-            gameObject.transform.Find("No_N").GetComponent<Text>().color = brown;
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(212, 44);
+            GameObject box = UIManager.Instance.GetWidget(transform.name, "Yes_Box_N");
+            box.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[1];
+            box.transform.Find("Yes_N").GetComponent<Text>().color = Color.white;
+            box.GetComponent<RectTransform>().sizeDelta = new Vector2(220, 58);
+            box = UIManager.Instance.GetWidget(transform.name, "No_Box_N");
+            box.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[2];
+            box.transform.Find("No_N").GetComponent<Text>().color = brown;
+            box.GetComponent<RectTransform>().sizeDelta = new Vector2(212, 44);
         }
         // Right arrow or D highlights No.
         if (Input.GetKeyDown(KeyCode.RightArrow) || Input.GetKeyDown(KeyCode.D))
         {
             focus = "No_Box_N";
-            GameObject gameObject = UIManager.Instance.GetWidget(transform.name, "No_Box_N");
-            gameObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[1];
-            gameObject.transform.Find("No_N").GetComponent<Text>().color = Color.white;
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(220, 58);
-            gameObject = UIManager.Instance.GetWidget(transform.name, "Yes_Box_N");
-            gameObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[2];
-            gameObject.transform.Find("Yes_N").GetComponent<Text>().color = brown;
-            gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(212, 44);
+            GameObject box = UIManager.Instance.GetWidget(transform.name, "No_Box_N");
+            box.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[1];
+            box.transform.Find("No_N").GetComponent<Text>().color = Color.white;
+            box.GetComponent<RectTransform>().sizeDelta = new Vector2(220, 58);
+            box = UIManager.Instance.GetWidget(transform.name, "Yes_Box_N");
+            box.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Alert/common/common")[2];
+            box.transform.Find("Yes_N").GetComponent<Text>().color = brown;
+            box.GetComponent<RectTransform>().sizeDelta = new Vector2(212, 44);
         }
         // Runs the button's onClick just as a mouse click would.
         if (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Z))

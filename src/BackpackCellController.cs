@@ -45,8 +45,8 @@ public class BackpackCellController : AbstractUI
         {
             SetFocus(true);
             canChangeFocus = false;
-            GameObject gameObject = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
-            var ctrl = gameObject.AddComponent<AlertController>();
+            GameObject alert = UIManager.Instance.LoadUI("UI/Alert/Alert", "Alert");
+            var ctrl = alert.AddComponent<AlertController>();
             ctrl.tip = "确认使用" + item.name + "?";
             ctrl.ok = () =>
              {

@@ -40,28 +40,28 @@ public class InfoListController : AbstractUI
 		for (int i = 0; i < infos.Count; i++)
 		{
 			int index = i;
-			var gameObject = Instantiate(cell);
+			var cellObject = Instantiate(cell);
 			// Update finds cells by this "Cell" + i name, so the name must match the index.
-			gameObject.transform.name = "Cell" + i;
-			gameObject.transform.position = new Vector2(0, pos);
-			gameObject.transform.SetParent(list.transform, false);
+			cellObject.transform.name = "Cell" + i;
+			cellObject.transform.position = new Vector2(0, pos);
+			cellObject.transform.SetParent(list.transform, false);
 			// Steps by 60 although the spacing reserved 61 per cell, so the stack drifts down by
 			// one unit per cell.
 			pos -= space + 60;
-			gameObject.transform.Find("Text").GetComponent<Text>().text = infos[index].name;
-			UIBehavior uIBehavior = gameObject.AddComponent<UIBehavior>();
-			uIBehavior.AddEventInterface(EventTriggerType.PointerEnter, (BaseEventData eventData) =>
+			cellObject.transform.Find("Text").GetComponent<Text>().text = infos[index].name;
+			UIBehavior behavior = cellObject.AddComponent<UIBehavior>();
+			behavior.AddEventInterface(EventTriggerType.PointerEnter, (BaseEventData eventData) =>
 			{
 				// Hovering with the mouse clears the keyboard selection, so the next key press
 				// starts again from the top.
 				select = -1;
-				gameObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/InfoList/infos")[1];
+				cellObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/InfoList/infos")[1];
 			});
-			uIBehavior.AddEventInterface(EventTriggerType.PointerExit, (BaseEventData eventData) =>
+			behavior.AddEventInterface(EventTriggerType.PointerExit, (BaseEventData eventData) =>
 			{
-				gameObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/InfoList/infos")[2];
+				cellObject.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/InfoList/infos")[2];
 			});
-			uIBehavior.AddButtonClickListener(() =>
+			behavior.AddButtonClickListener(() =>
 			{
 				infos[index].action();
 				UIManager.Instance.DestoryUI("InfoList");

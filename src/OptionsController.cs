@@ -56,14 +56,12 @@ public class OptionsController : AbstractUI
 		}
 		if (Input.GetKeyDown(KeyCode.DownArrow) || Input.GetKeyDown(KeyCode.S)) //移动到下一个选项
 		{
-			// The upper bound 2 is the last index of options; it must change if options grows.
-			select = select >= 2 ? 2 : select + 1;
+			select = select >= options.Length - 1 ? options.Length - 1 : select + 1;
 		}
 		if (pre != select){
 			for (int i = 0; i < options.Length; i++)
 			{
-				int op = i;
-				var tmpImage = UIManager.Instance.GetWidget(this.transform.name, options[op] + "_N");
+				var tmpImage = UIManager.Instance.GetWidget(this.transform.name, options[i] + "_N");
 				if (i == select)
 				{
 					tmpImage.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("UI/Options/options")[1];
